@@ -1,0 +1,63 @@
+using UnityEngine;
+
+/// <summary>
+/// Runs in edit mode too, so the scene view camera also triggers the reflection updates below.
+/// </summary>
+[ExecuteInEditMode]
+public class WaterTile : MonoBehaviour
+{
+	public PlanarReflection reflection;
+	public WaterBase waterBase;
+
+	public void Start()
+	{
+		AcquireComponents();
+	}
+
+	/// <summary>
+	/// A component already assigned in the inspector is kept; otherwise it comes from the parent,
+	/// or from this object when there is no parent.
+	/// </summary>
+	void AcquireComponents()
+	{
+		if (!reflection)
+		{
+			if (transform.parent)
+			{
+				reflection = transform.parent.GetComponent<PlanarReflection>();
+			}
+			else
+			{
+				reflection = transform.GetComponent<PlanarReflection>();
+			}
+		}
+
+		if (!waterBase)
+		{
+			if (transform.parent)
+			{
+				waterBase = transform.parent.GetComponent<WaterBase>();
+			}
+			else
+			{
+				waterBase = transform.GetComponent<WaterBase>();
+			}
+		}
+	}
+
+	// This is called when it's known that the object will be rendered by some
+	// camera. We render reflections and do other updates here.
+	// Because the script executes in edit mode, reflections for the scene view
+	// camera will just work!
+	public void OnWillRenderObject()
+	{
+		if (reflection)
+		{
+			reflection.WaterTileBeingRendered(transform, Camera.current);
+		}
+		if (waterBase)
+		{
+			waterBase.WaterTileBeingRendered(transform, Camera.current);
+		}
+	}
+}
