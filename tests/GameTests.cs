@@ -4,7 +4,9 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Each test lays out the example's scene afresh and plays it with the example's commands.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// The scene is static, so tests run one at a time; each lays out the example's scene afresh and plays its commands.
 public class GameTests
 {
     public GameTests() => Scene.Build();
