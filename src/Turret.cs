@@ -72,7 +72,7 @@ public class Turret : MonoBehaviour
         if (enemies.Count > 0)
         {
             Quaternion speQua = firePostion.rotation;
-            speQua.y = speQua.y + 180;
+            speQua = Quaternion.Euler(0, 180, 0) * speQua;
             GameObject bulletGameObject = Instantiate(bulletPrefab, firePostion.position, speQua);
             bulletGameObject.GetComponent<Bullet>().SetTarget(enemies[0].transform);
         }

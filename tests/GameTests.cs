@@ -132,8 +132,11 @@ public class GameTests
         var shots = new Dictionary<GameObject, int>();
         for (int frame = 0; frame < 100; frame++)
         {
+            var aim = turret.transform.GetChild(0).eulerAngles.y;
             Do("wait 0");
-            foreach (var bullet in Tagged("bullet")) shots.TryAdd(bullet, frame);
+            // A new bullet leaves the fire position turned half round.
+            foreach (var bullet in Tagged("bullet").Where(b => shots.TryAdd(b, frame)))
+                Assert.Equal(180, (bullet.transform.eulerAngles.y - aim + 360) % 360, 1.0);
             if (turret.enemies.Count == 0 || !turret.enemies[0]) continue;
             var d = turret.enemies[0].transform.position - turret.transform.position;
             Assert.Equal((MathF.Atan2(d.x, d.z) * Mathf.Rad2Deg + 360) % 360, turret.transform.GetChild(0).eulerAngles.y, 3.0);
