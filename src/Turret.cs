@@ -71,9 +71,7 @@ public class Turret : MonoBehaviour
         }
         if (enemies.Count > 0)
         {
-            Quaternion speQua = firePostion.rotation;
-            speQua = Quaternion.Euler(0, 180, 0) * speQua;
-            GameObject bulletGameObject = Instantiate(bulletPrefab, firePostion.position, speQua);
+            GameObject bulletGameObject = Instantiate(bulletPrefab, firePostion.position, Quaternion.Euler(0, 180, 0) * firePostion.rotation);
             bulletGameObject.GetComponent<Bullet>().SetTarget(enemies[0].transform);
         }
     }
