@@ -18,8 +18,7 @@ public class IceTurret : MonoBehaviour {
             float maxValue = GameManager.getMax(tdEnemy.slowBuffs);
             if(speedDown > maxValue)
             {
-                float _value = speedDown - maxValue;
-                tdEnemy.agent.speed -= _value;
+                tdEnemy.agent.speed -= speedDown - maxValue;
             }
             // Each buff is stored by value, so two equal buffs share a value and Remove takes one
             // of them.
@@ -62,8 +61,7 @@ public class IceTurret : MonoBehaviour {
         float max = GameManager.getMax(obj.slowBuffs);
         if (speedDown > max)
         {
-            float _value = speedDown - max;
-            obj.agent.speed += _value;
+            obj.agent.speed += speedDown - max;
         }
     }
 }
