@@ -101,11 +101,11 @@ public class BuildManager : MonoBehaviour
         }
     }
 
-    private void ShowUpgradeUI(Vector3 pos,bool isDiableUpgrade)
+    private void ShowUpgradeUI(Vector3 pos,bool canUpgrade)
     {
         upgradeCanvas.SetActive(true);
         upgradeCanvas.transform.position = pos;
-        buttonUpgrade.interactable = isDiableUpgrade;
+        buttonUpgrade.interactable = canUpgrade;
     }
 
     private void HideUpgradeUI()
